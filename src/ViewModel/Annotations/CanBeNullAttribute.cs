@@ -69,4 +69,13 @@ namespace ViewModel.Annotations
         /// </summary>
         [NotNull] public string FormatParameterName { get; private set; }
     }
+
+    /// <summary>
+    /// Indicates that the marked method raises PropertyChanged for the property named by its
+    /// argument, or for the calling member when the argument is left out.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class NotifyPropertyChangedInvocatorAttribute : Attribute
+    {
+    }
 }

@@ -3,8 +3,6 @@ using System.ComponentModel;
 
 namespace Norrelix.Mvvm.ViewModel
 {
-	public delegate void BindingEndpointPropertyChangedEventHandler(BindingEndpoint bindingEndpoint);
-
 	public class BindingEndpoint : IDisposable
 	{
 		public BindingEndpoint(INotifyPropertyChanged obj, string propertyName)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Microsoft.WindowsAzure.MobileServices;
 using System.Net.Http;
-using Norrelix.Mvvm.Localization;
 using System.Diagnostics;
 
 namespace Norrelix.Mvvm.ViewModel.Model

@@ -1,0 +1,10 @@
+namespace Norrelix.Mvvm.ViewModel.Model
+{
+    public enum ResultTypes
+    {
+        Ok,
+        Fail,
+        Timeout,
+        AuthentificationFailed
+    }
+}

@@ -1,0 +1,9 @@
+namespace Norrelix.Mvvm.ViewModel
+{
+    public enum Platform
+    {
+        Android,
+        iOS,
+        Windows
+    }
+}

@@ -1,0 +1,8 @@
+namespace ViewModel
+{
+    public enum NorrelixBindingMode
+    {
+        TwoWay,
+        SourceToTarget
+    }
+}
