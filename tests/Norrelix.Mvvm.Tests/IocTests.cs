@@ -22,6 +22,16 @@ namespace Norrelix.Mvvm.Tests
             }
         }
 
+        public class Named
+        {
+            public Named(string name)
+            {
+                Name = name;
+            }
+
+            public string Name { get; }
+        }
+
         private class DeviceInfo : IDeviceInfo
         {
             public string DeviceId => "device-1";
@@ -67,6 +77,15 @@ namespace Norrelix.Mvvm.Tests
             Assert.Same(Ioc.Instance, greeter.Ioc);
             Assert.Equal(1, greeter.InitCalls);
             Assert.Null(Ioc.CreateNewInstance<DeviceInfo>());
+        }
+
+        [Fact]
+        public void GetOrCreateInstancePassesArgsAndRegistersInstance()
+        {
+            var named = Ioc.Instance.GetOrCreateInstance<Named>("first");
+
+            Assert.Equal("first", named.Name);
+            Assert.Same(named, Ioc.Instance.GetOrCreateInstance<Named>("second"));
         }
 
         [Fact]

@@ -28,13 +28,14 @@ namespace Norrelix.Mvvm.ViewModel
             BindingEndpoints = validations.Select((p) => new BindingEndpoint(p, "IsValid")).ToArray();
         }
 
-        protected void BindingEndpointOnPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
+        protected override void BindingEndpointOnPropertyChanged(BindingEndpoint bindingEndpoint)
         {
             // All returns true when Validations is empty.
             var all = Validations.All((p) => p.IsValid);
 
             foreach (var command in Commands)
             {
+                command.IsEnabled = all;
             }
         }
     }

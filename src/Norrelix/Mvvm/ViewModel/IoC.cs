@@ -137,15 +137,15 @@ namespace Norrelix.Mvvm.ViewModel
         }
 
         /// <summary>
-        /// The args are ignored; creation needs a parameterless constructor, and the new instance
-        /// is registered for later calls.
+        /// The args are passed to the constructor of the new instance, which is registered for
+        /// later calls.
         /// </summary>
         public object GetOrCreateInstance(Type t, params object[] args)
         {
             object inst = GetInstance(t);
             if (inst == null)
             {
-                inst = Activator.CreateInstance(t);
+                inst = Activator.CreateInstance(t, args);
                 RegisterInstance(t, inst);
             }
             return inst;

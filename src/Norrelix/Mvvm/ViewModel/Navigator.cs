@@ -157,7 +157,7 @@ namespace Norrelix.Mvvm.ViewModel
         }
 
         /// <summary>
-        /// Only opens the menu; it resets to closed when NavigateTo runs.
+        /// Opens the menu when it is closed and closes it when it is open; NavigateTo also closes it.
         /// </summary>
         public virtual void ToggleMenuPage()
         {
@@ -165,6 +165,11 @@ namespace Norrelix.Mvvm.ViewModel
             {
                 MenuPagePresented(true);
                 _menuPageIsPresented = true;
+            }
+            else
+            {
+                MenuPagePresented(false);
+                _menuPageIsPresented = false;
             }
         }
 

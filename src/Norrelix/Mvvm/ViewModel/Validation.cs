@@ -28,7 +28,16 @@ namespace Norrelix.Mvvm.ViewModel
 			BindingEndpoints = updateOnPropertyChange;
 		}
 
-		public bool IsValid { get; set; }
+		private bool _isValid;
+		public bool IsValid
+		{
+			get { return _isValid; }
+			set
+			{
+				_isValid = value;
+				OnPropertyChanged();
+			}
+		}
 
 		public event PropertyChangedEventHandler PropertyChanged;
 
