@@ -1,0 +1,11 @@
+using Norrelix.Mvvm.ViewModel;
+
+namespace Example
+{
+    public class MainVm : VmBase
+    {
+        public MainVm(object data)
+        {
+        }
+    }
+}
