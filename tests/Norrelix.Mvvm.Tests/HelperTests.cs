@@ -22,6 +22,7 @@ namespace Norrelix.Mvvm.Tests
         public void IsValidEMailAcceptsAddressAndRejectsOthers()
         {
             Assert.True(RegexUtilities.IsValidEMail("ann.lee@example.com"));
+            Assert.True(RegexUtilities.IsValidEMail("ann.lee@example.info"));
             Assert.False(RegexUtilities.IsValidEMail("ann.lee@example"));
             Assert.False(RegexUtilities.IsValidEMail("ann lee@example.com"));
         }

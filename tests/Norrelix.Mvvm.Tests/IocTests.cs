@@ -77,6 +77,7 @@ namespace Norrelix.Mvvm.Tests
             Assert.Same(Ioc.Instance, greeter.Ioc);
             Assert.Equal(1, greeter.InitCalls);
             Assert.Null(Ioc.CreateNewInstance<DeviceInfo>());
+            Assert.Equal(1, Ioc.GenerateViewModel<Greeter>().InitCalls);
         }
 
         [Fact]

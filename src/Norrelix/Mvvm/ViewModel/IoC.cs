@@ -177,7 +177,7 @@ namespace Norrelix.Mvvm.ViewModel
 
         public static T GenerateViewModel<T>()
         {
-            return (T) GenerateViewModel(typeof(T), null);
+            return (T) GenerateViewModel(typeof(T));
         }
 
         public static T GenerateViewModel<T>(object args)

@@ -6,7 +6,7 @@ namespace Norrelix.Mvvm.ViewModel.Helpers
     {
         public static bool IsValidEMail(string eMail)
         {
-            return CheckRegex(eMail, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            return CheckRegex(eMail, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
         }
 
         public static bool CheckRegex(string content, string regex)
