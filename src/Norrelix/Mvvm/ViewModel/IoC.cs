@@ -60,14 +60,13 @@ namespace Norrelix.Mvvm.ViewModel
             if (instance != null)
                 instance = HandleIInjectable(instance);
 
-            Dictionary<Type, object> o = InstanceDictionary;
-            if (!o.ContainsKey(interfaceType))
+            if (!InstanceDictionary.ContainsKey(interfaceType))
             {
-                o.Add(interfaceType, instance);
+                InstanceDictionary.Add(interfaceType, instance);
             }
             else
             {
-                o[interfaceType] = instance;
+                InstanceDictionary[interfaceType] = instance;
             }
         }
 
@@ -82,17 +81,15 @@ namespace Norrelix.Mvvm.ViewModel
         /// </summary>
         public T GetInstance<T>()
         {
-            Dictionary<Type, object> o = InstanceDictionary;
-            if (o.ContainsKey(typeof(T)))
-                return (T) o[typeof(T)];
+            if (InstanceDictionary.ContainsKey(typeof(T)))
+                return (T) InstanceDictionary[typeof(T)];
             return default(T);
         }
 
         public object GetInstance(Type t)
         {
-            Dictionary<Type, object> o = InstanceDictionary;
-            if (o.ContainsKey(t))
-                return o[t];
+            if (InstanceDictionary.ContainsKey(t))
+                return InstanceDictionary[t];
             return null;
         }
 

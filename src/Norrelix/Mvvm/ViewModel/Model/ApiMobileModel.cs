@@ -118,9 +118,8 @@ namespace Norrelix.Mvvm.ViewModel.Model
                 Debug.WriteLine(mobileException.Message);
 
             }
-            catch (Exception e)
+            catch (Exception ex)
             {
-                Exception ex = e;
                 Debug.WriteLine(ex.Message);
                 resultData.Status = ResultTypes.Fail;
             }
