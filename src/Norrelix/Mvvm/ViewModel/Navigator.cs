@@ -297,7 +297,7 @@ namespace Norrelix.Mvvm.ViewModel
         /// </summary>
         public async virtual Task NavigateTo(NavigateEventArgs navArgs)
         {
-            var data = OnBeforeNavigate(navArgs);
+            OnBeforeNavigate(navArgs);
             MenuPagePresented(false);
             _menuPageIsPresented = false;
             ViewToViewModel vtvm;
@@ -313,19 +313,17 @@ namespace Norrelix.Mvvm.ViewModel
 
             bool isNewVm = false;
 
-            var vtvmPage = Views[navArgs.NextPage];
-
-            if (vtvmPage != null && vtvmPage.View != null && vtvmPage.ViewModel != null)
+            if (vtvm != null && vtvm.View != null && vtvm.ViewModel != null)
             {
-                var vmInt = (navArgs.CurrentViewModel ?? GetViewModel(vtvmPage, navArgs.DataArgs, out isNewVm));
+                var viewModel = (navArgs.CurrentViewModel ?? GetViewModel(vtvm, navArgs.DataArgs, out isNewVm));
                 // Storing the instance lets later navigations to a preloaded page reuse it.
-                if (vtvm.PreLoadPage) vtvm.ViewModelInstance = vmInt;
+                if (vtvm.PreLoadPage) vtvm.ViewModelInstance = viewModel;
                 if (!isNewVm)
                 {
-                    await vmInt.ReInitialize(navArgs.CurrentPage, navArgs.DataArgs);
+                    await viewModel.ReInitialize(navArgs.CurrentPage, navArgs.DataArgs);
                 }
 
-                await SwitchPage(vmInt, vtvmPage.View, navArgs, isNewVm);
+                await SwitchPage(viewModel, vtvm.View, navArgs, isNewVm);
             }
             OnAfterNavigate(navArgs);
         }
