@@ -174,9 +174,9 @@ namespace ViewModel
                 !string.IsNullOrEmpty(TargetPropertyName))
             {
                 var castsuccesfull = true;
-                var oldValue = sourceProperty.GetValue(source);
+                var sourceValue = sourceProperty.GetValue(source);
 
-                var valueChanged = false;
+                var valueUnchanged = false;
                 object valueToUpdate = null;
                 var workingType = targetProperty.PropertyType;
 
@@ -185,13 +185,13 @@ namespace ViewModel
                 {
                     // A converter takes precedence and its result is written as-is, with no type
                     // check; it receives the declared target type, including Nullable<>.
-                    valueToUpdate = converter(oldValue, workingType, CultureInfo.CurrentCulture);
+                    valueToUpdate = converter(sourceValue, workingType, CultureInfo.CurrentCulture);
                 }
                 else if (targetProperty.PropertyType != sourceProperty.PropertyType)
                 {
                     // When the types differ and the value is null, valueToUpdate stays null and
                     // castsuccesfull stays true, so null is written.
-                    if (oldValue != null)
+                    if (sourceValue != null)
                     {
                         // For int? the parse below targets int, so "42" becomes 42.
                         if (workingType.GetTypeInfo().IsGenericType && workingType.GetGenericTypeDefinition() == typeof(Nullable<>))
@@ -205,7 +205,7 @@ namespace ViewModel
                             int result;
                             // Values round-trip through ToString and TryParse in the current
                             // culture; "4x" fails and leaves the target untouched.
-                            if (int.TryParse(oldValue.ToString(), out result))
+                            if (int.TryParse(sourceValue.ToString(), out result))
                                 valueToUpdate = result;
                             else
                                 castsuccesfull = false;
@@ -213,7 +213,7 @@ namespace ViewModel
                         else if (workingType == typeof(float))
                         {
                             float result;
-                            if (float.TryParse(oldValue.ToString(), out result))
+                            if (float.TryParse(sourceValue.ToString(), out result))
                                 valueToUpdate = result;
                             else
                                 castsuccesfull = false;
@@ -221,7 +221,7 @@ namespace ViewModel
                         else if (workingType == typeof(double))
                         {
                             double result;
-                            if (double.TryParse(oldValue.ToString(), out result))
+                            if (double.TryParse(sourceValue.ToString(), out result))
                                 valueToUpdate = result;
                             else
                                 castsuccesfull = false;
@@ -230,7 +230,7 @@ namespace ViewModel
                         {
                             bool result;
                             // Only "True" or "False" in any letter case parse; "1" fails.
-                            if (bool.TryParse(oldValue.ToString(), out result))
+                            if (bool.TryParse(sourceValue.ToString(), out result))
                                 valueToUpdate = result;
                             else
                                 castsuccesfull = false;
@@ -238,7 +238,7 @@ namespace ViewModel
                         else if (workingType == typeof(DateTime))
                         {
                             DateTime result;
-                            if (DateTime.TryParse(oldValue.ToString(), out result))
+                            if (DateTime.TryParse(sourceValue.ToString(), out result))
                                 valueToUpdate = result;
                             else
                                 castsuccesfull = false;
@@ -246,8 +246,8 @@ namespace ViewModel
                         else if (workingType == typeof(string))
                         {
 
-                            if (oldValue != null)
-                                valueToUpdate = oldValue.ToString();
+                            if (sourceValue != null)
+                                valueToUpdate = sourceValue.ToString();
                             else
                                 castsuccesfull = false;
                         }
@@ -261,7 +261,7 @@ namespace ViewModel
                 }
                 else
                 {
-                    valueToUpdate = oldValue;
+                    valueToUpdate = sourceValue;
 
                 }
 
@@ -272,10 +272,10 @@ namespace ViewModel
                 // TwoWay copy from echoing back again.
                 if (curentvalue == valueToUpdate)
                 {
-                    valueChanged = true;
+                    valueUnchanged = true;
                 }
 
-                if ((castsuccesfull) && (!valueChanged))
+                if ((castsuccesfull) && (!valueUnchanged))
                 {
                     try
                     {
@@ -290,7 +290,7 @@ namespace ViewModel
                 }
                 else if (!castsuccesfull)
                     Debug.WriteLine(
-                        $"NorrelixBinding - SetValue - Could not cast {oldValue} to {targetProperty.PropertyType}! Value has not been Changed");
+                        $"NorrelixBinding - SetValue - Could not cast {sourceValue} to {targetProperty.PropertyType}! Value has not been Changed");
 
             }
         }
